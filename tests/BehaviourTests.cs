@@ -41,4 +41,24 @@ public class BehaviourTests : Scene
         camera.gameObject.AddComponent<FakeOrthoCamera>();
         Assert.NotNull(camera.GetComponent<FakeOrthoCamera>());
     }
+
+    [Fact]
+    public void AreaUnlockSwitchesModeWhileEnabled()
+    {
+        var area = new GameObject("area").AddComponent<Area>();
+        var switcher = new GameObject("switcher").AddComponent<EntityModeSwitcher>();
+        var go = new GameObject("listener");
+        go.SetActive(false);
+        var listener = go.AddComponent<EntityModeSwitcherArea>();
+        listener.Area = area;
+        listener.Switcher = switcher;
+        go.SetActive(true);
+        area.Unlocked = true;
+        Assert.Equal(1, switcher.Mode);
+        area.Unlocked = false;
+        Assert.Equal(0, switcher.Mode);
+        listener.enabled = false;
+        area.Unlocked = true;
+        Assert.Equal(0, switcher.Mode);
+    }
 }

@@ -27,4 +27,20 @@ public abstract class Scene : IDisposable
         go.transform.SetParent(_parent, false);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
+
+    /// <summary>
+    /// Sets a serialized field, as the scene file would.
+    /// </summary>
+    protected static void Set(object _target, string _field, object _value)
+    {
+        for (var type = _target.GetType(); ; type = type.BaseType)
+        {
+            var field = type.GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (field != null)
+            {
+                field.SetValue(_target, _value);
+                return;
+            }
+        }
+    }
 }

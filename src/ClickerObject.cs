@@ -1,0 +1,6 @@
+/// <summary>
+/// An object on the map that reacts to clicks.
+/// </summary>
+public class ClickerObject : ClickerObjectBase
+{
+}

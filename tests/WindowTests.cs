@@ -1,0 +1,89 @@
+using Mimenia.SDK.GUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Settings = Mimenia.SDK.GUI.WindowBase.WindowSettings;
+
+public class WindowTests : Scene
+{
+    readonly GUIManager gui;
+    readonly WindowBackground backdrop;
+    readonly WindowWithMob window;
+    readonly GameObject mobPrefab, mobParent;
+
+    public WindowTests()
+    {
+        gui = Make<GUIManager>("GUI");
+        backdrop = Make<WindowBackground>("Backdrop", gui.transform, false);
+        backdrop.gameObject.AddComponent<Image>();
+        backdrop.gameObject.AddComponent<TweenAlpha>();
+        Make<Image>("Hud", gui.transform);
+        window = Make<WindowWithMob>("Window", gui.transform, false);
+        mobParent = new GameObject("MobParent");
+        mobParent.transform.SetParent(window.transform);
+        mobPrefab = new GameObject("Fox", typeof(UnitAppearance), typeof(Billboard), typeof(YardUnit), typeof(BoxCollider), typeof(ClickerObject), typeof(Animator));
+        new GameObject("Tail").transform.SetParent(mobPrefab.transform);
+        mobPrefab.SetActive(false);
+        Set(window, "mobPrefab", mobPrefab);
+        Set(window, "mobParent", mobParent);
+    }
+
+    [Fact]
+    public void FlagTestsReadTheirOwnBit()
+    {
+        var all = (Settings)63;
+        Assert.True(all.IsManualCloseOnly() && all.IsNoCloseallOnOpen() && all.IsHideDarkBack() && all.IsTransparentBack() && all.IsHideMainUI() && all.ForcedCloseAllWindows());
+        var mask = Settings.HideDarkBack | Settings.HideMainUI;
+        Assert.Equal(new[] { false, false, true, false, true, false }, new[] { mask.IsManualCloseOnly(), mask.IsNoCloseallOnOpen(), mask.IsHideDarkBack(), mask.IsTransparentBack(), mask.IsHideMainUI(), mask.ForcedCloseAllWindows() });
+    }
+
+    [Fact]
+    public void BackdropShowsBehindWindowAndClosesAllOnTap()
+    {
+        var image = backdrop.GetComponent<Image>();
+        WindowBase.Open<WindowWithMob>();
+        Assert.True(window.gameObject.activeSelf && backdrop.gameObject.activeSelf && image.enabled);
+        Assert.Equal(window.transform.GetSiblingIndex() - 1, backdrop.transform.GetSiblingIndex());
+        Assert.Equal((0f, 0.4f), (image.color.r, image.color.a));
+
+        backdrop.OnPointerClick(new PointerEventData());
+        Assert.False(window.gameObject.activeSelf);
+        Engine.Run(0.3f);
+        Assert.False(image.enabled);
+
+        window.settings = Settings.TransparentBack;
+        WindowBase.Open<WindowWithMob>();
+        Assert.True(image.enabled);
+        Assert.Equal(0f, image.color.a);
+        window.OnClose();
+        Engine.Run(0.3f);
+        window.settings = Settings.HideDarkBack;
+        WindowBase.Open<WindowWithMob>();
+        Engine.Run(0.3f);
+        Assert.False(image.enabled);
+
+        window.settings = Settings.None;
+        WindowBase.Open<WindowWithMob>();
+        var roads = Make<UIRoadEditInterface>("Roads", gui.transform);
+        backdrop.OnPointerClick(new PointerEventData { position = new Vector2(3, 4) });
+        Assert.True(window.gameObject.activeSelf);
+        Assert.Equal(new Vector2(3, 4), Assert.Single(roads.Points));
+    }
+
+    [Fact]
+    public void ShowMobMakesOnePreviewOnTheUiLayer()
+    {
+        WindowBase.Open<WindowWithMob>();
+        window.ShowMob();
+        window.ShowMob();
+        var mob = Assert.Single(mobParent.GetComponentsInChildren<UnitAppearance>(true)).gameObject;
+        Assert.Equal("Fox", mob.name);
+        Assert.True(mob.activeSelf);
+        Assert.All(mob.GetComponentsInChildren<Transform>(true), t => Assert.Equal(5, t.gameObject.layer));
+        Assert.False(mob.GetComponent<YardUnit>().enabled || mob.GetComponent<Billboard>().enabled || mob.GetComponent<BoxCollider>().enabled || mob.GetComponent<ClickerObject>().enabled);
+
+        window.OnClose();
+        Assert.False(mob.activeSelf);
+    }
+}
