@@ -15,4 +15,9 @@ public static class Extensions
             _routine = null;
         }
     }
+
+    public static T GetRandom<T>(this T[] _array)
+    {
+        return _array[UnityEngine.Random.Range(0, _array.Length)];
+    }
 }

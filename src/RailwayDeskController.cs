@@ -69,8 +69,8 @@ public class RailwayDeskController : MonoBehaviour
         foreach (var present in Presents)
         {
             present.gameObject.SetActive(true);
-            // Each call adds the handler again, so showing the gifts twice makes one tap claim
-            // twice.
+            // Removing before adding keeps one handler per gift when the gifts are shown again.
+            present.OnTakeReward -= OnTakeReward;
             present.OnTakeReward += OnTakeReward;
         }
     }

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// A path through its nodes.
+/// </summary>
+public class BezierPath : MonoBehaviour
+{
+    public Transform[] nodes;
+
+    public int count
+    {
+        get
+        {
+            return nodes.Length;
+        }
+    }
+
+    public Vector3 this[int _index]
+    {
+        get
+        {
+            return nodes[_index].position;
+        }
+    }
+}
