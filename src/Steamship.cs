@@ -110,9 +110,8 @@ public class Steamship : Vehicle {
         iTween.Stop(gameObject);
         PathBegin();
         float dist = 0;
-        // Adds up legs 1 through Length-2, so the last leg is not part of the time; time is
-        // distance / speed.
-        for (int i = 1; i < currentPath.Length - 1; ++i)
+        // Adds up every leg of the path; time is distance / speed.
+        for (int i = 1; i < currentPath.Length; ++i)
         {
             dist += Vector3.Distance(currentPath[i].position, currentPath[i - 1].position);
         }
