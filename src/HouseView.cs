@@ -5,9 +5,12 @@ using UnityEngine;
 /// <summary>
 /// Shows an entity as one sprite; every call does nothing when TargetImage is unset.
 /// </summary>
-public class HouseView : MonoBehaviour, IEntityView
+public class HouseView : MonoBehaviour, IEntityView, IPet
 {
     [SerializeField] SpriteRenderer TargetImage;
+
+    public Sprite Image { get { return TargetImage.sprite; } }
+    public string Name { get { return GetComponent<EntityView>().Entity.Data.name; } }
 
     public void SetImage(Sprite _sprite)
     {

@@ -10,6 +10,12 @@ namespace Mimenia.SDK.Entities
         void Init(EntityBase _base, EntityData _data);
     }
 
+    public interface IPet
+    {
+        Sprite Image { get; }
+        string Name { get; }
+    }
+
     /// <summary>
     /// A thing on the player's map: its data, its data components and its view object.
     /// </summary>
