@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Mimenia.SDK;
 using Mimenia.SDK.Entities;
-using Mimenia.SDK.GUI;
 using Mimenia.SDK.Items;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EntityTests : Scene
@@ -21,36 +18,6 @@ public class EntityTests : Scene
         public void FinalClick() { OnFinalClick?.Invoke(); }
     }
 
-    readonly Sprite icon = new Sprite();
-    readonly EntityData data = ScriptableObject.CreateInstance<EntityData>();
-    readonly Transform map;
-
-    public EntityTests()
-    {
-        Make<Camera>("Camera").gameObject.AddComponent<GameCamera>();
-        map = Make<Transform>("Map");
-        data.name = "Fox";
-        data.icon = icon;
-    }
-
-    /// <summary>
-    /// An inactive view with a HouseView and a TentGenerator, as the pet's prefab.
-    /// </summary>
-    GameObject MakeTentView()
-    {
-        var tent = Make<TentGenerator>("TentView", null, false);
-        var image = Make<SpriteRenderer>("Image", tent.transform);
-        Set(tent.gameObject.AddComponent<HouseView>(), "TargetImage", image);
-        tent.Shine = Make<SpriteRenderer>("Shine", tent.transform, false);
-        tent.ShinePart = Make<SpriteRenderer>("ShinePart", tent.transform, false);
-        tent.BoomEffect = Make<SpriteRenderer>("Boom", tent.transform, false);
-        tent.DustEffect = Make<ParticleSystem>("Dust", tent.transform);
-        tent.timerBubble = Make<Transform>("Timer", tent.transform);
-        tent.ShadowBox = Make<MeshRenderer>("Box", null, false).gameObject;
-        tent.ShadowBox.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-        return tent.gameObject;
-    }
-
     static SpriteRenderer[] Parts(GameObject _view, bool _all)
     {
         return _view.GetComponentsInChildren<SpriteRenderer>(_all).Where(r => r.name == "part").ToArray();
@@ -59,9 +26,11 @@ public class EntityTests : Scene
     [Fact]
     public void ViewsShowIconsFlipAndTakeTheSkeleton()
     {
-        var prefab = MakeTentView();
+        var prefab = scene.PetPrefab;
+        var data = scene.PetData;
+        var map = scene.Map;
         var view = new EntityBase { Data = data }.CreateView(prefab, map).GetComponent<HouseView>();
-        Assert.Same(icon, view.Image);
+        Assert.Same(data.icon, view.Image);
         var built = ScriptableObject.CreateInstance<EntityData>();
         built.icon = new Sprite();
         Assert.Same(built.icon, new EntityBuilder { Data = data, Entity = built }.CreateView(prefab, map).GetComponent<HouseView>().Image);
@@ -73,7 +42,7 @@ public class EntityTests : Scene
         view.SetFlip(false);
         Assert.Equal(Vector3.one, image.localScale);
 
-        var skeletonPrefab = Make<SkeletonAnimation>("Spine", null, false);
+        var skeletonPrefab = DemoScene.Make<SkeletonAnimation>("Spine", null, false);
         skeletonPrefab.gameObject.AddComponent<SkeletonHandle>().Skeleton = skeletonPrefab;
         var asset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
         data.values["skel"] = asset;
@@ -85,8 +54,8 @@ public class EntityTests : Scene
     [Fact]
     public void TentIsBuiltDroppedAndBurstIntoTheStructure()
     {
-        var owner = new Tent { Data = data };
-        var view = owner.CreateView(MakeTentView(), map);
+        var owner = new Tent { Data = scene.PetData };
+        var view = owner.CreateView(scene.PetPrefab, scene.Map);
         var tent = view.GetComponent<TentGenerator>();
         tent.Size = new Vector3(2.3f, 1.5f, 0);
         Assert.Equal(new Vector3(3, 1.5f, 1), tent.Size);
@@ -116,41 +85,17 @@ public class EntityTests : Scene
     [Fact]
     public void PetIsTamedTapByTap()
     {
-        const int Food = 1, Bone = 5;
-        ItemDatabase.instance = new ItemDatabase { [Food] = new ItemData(), [Bone] = new ItemData() };
-        var player = new Player();
-        Player.Load(player, true);
-        Player.level = 1;
-        var gui = Make<GUIManager>("GUI");
-        var backdrop = Make<WindowBackground>("Backdrop", gui.transform, false);
-        backdrop.gameObject.AddComponent<Image>();
-        backdrop.gameObject.AddComponent<TweenAlpha>();
-        var tame = Make<UITamePets>("Tame", gui.transform, false);
-        tame.Picture = Make<Image>("Picture", tame.transform);
-        tame.Title = Make<Text>("Title", tame.transform);
-        tame.Cost = Make<GUIList>("Cost", tame.transform);
-        tame.Cost.Template = Make<ItemPrefab>("Item", tame.Cost.transform, false);
-        tame.Cost.Template.GetComponent<ItemPrefab>().Icon = Make<Image>("Icon", tame.Cost.Template.transform);
-        tame.Cost.Template.GetComponent<ItemPrefab>().Count = Make<Text>("Count", tame.Cost.Template.transform);
-        var progress = Make<UIProgressInterface>("Progress", gui.transform, false);
-        var areas = Make<AreaManager>("Areas", null, false);
-        var area = Make<Area>("Meadow", areas.transform);
-        area.Level = 3;
-        areas.gameObject.SetActive(true);
-        var level = Make<SoaringText>("Soaring");
-        level.Label = Make<Text>("Label", level.transform);
-
-        var pet = new EntityPet { Data = data, BuiltView = new GameObject("Tamed") };
-        pet.BuiltView.SetActive(false);
-        data.values["size"] = new Vector3(2, 1, 2);
-        pet.Components.Add(new ComponentMapObjectData());
-        var recipe = new Recipe { Level = 2, Time = 3, Components = { new Item(Food, 2) }, Drop = { new Item(Bone, 1) } };
-        pet.GetData<ComponentJobQueueData>().Settings.RecipeList.Add(recipe);
-        var view = pet.CreateView(MakeTentView(), map);
+        var pet = scene.Pet;
+        var player = scene.Player;
+        var area = scene.Area;
+        var tame = scene.Tame;
+        var level = scene.LevelText;
+        var view = pet.ViewObject;
         var select = pet.GetData<ComponentMapObjectData>();
+        scene.Start();
 
         Assert.True(select.Select());
-        Assert.Equal((area, area, "3"), (AreaManager.instance.ActiveArea, gui.SelectedArea, level.Label.text));
+        Assert.Equal((area, area, "3"), (AreaManager.instance.ActiveArea, scene.Gui.SelectedArea, level.Label.text));
         area.Unlocked = true;
         level.Label.text = "";
         select.Select();
@@ -160,25 +105,25 @@ public class EntityTests : Scene
         Player.level = 5;
         select.Select();
         Assert.True(tame.gameObject.activeSelf);
-        Assert.Equal((icon, "Fox", "2"), (tame.Picture.sprite, tame.Title.text, tame.Cost.getElement(0).GetComponent<ItemPrefab>().Count.text));
-        player.Items.Add(Food, 3);
+        Assert.Equal((scene.PetData.icon, "Fox", "2"), (tame.Picture.sprite, tame.Title.text, tame.Cost.getElement(0).GetComponent<ItemPrefab>().Count.text));
+        player.Items.Add(DemoScene.Food, 3);
         tame.Tame();
-        Assert.Equal(1, player.Items.ItemCount(Food));
+        Assert.Equal(1, player.Items.ItemCount(DemoScene.Food));
         Assert.True(pet.IsRepairing);
         Assert.Equal(5, Parts(view, false).Length);
 
         Assert.False(select.Select());
-        Assert.Same(pet, progress.Entity);
-        Assert.True(progress.gameObject.activeSelf);
+        Assert.Same(pet, scene.Progress.Entity);
+        Assert.True(scene.Progress.gameObject.activeSelf);
         Engine.Run(3.1f);
         Assert.Equal(10, Parts(view, false).Length);
 
         select.Select();
         select.Select();
-        Assert.Equal(1, player.Items.ItemCount(Bone));
+        Assert.Equal(1, player.Items.ItemCount(DemoScene.Bone));
         Engine.Run(8f);
         Assert.True(view == null);
-        Assert.Equal("Tamed(Clone)", pet.ViewObject.name);
+        Assert.Equal("TamedFox(Clone)", pet.ViewObject.name);
         Assert.False(pet.IsRepairing);
     }
 }

@@ -1,40 +1,15 @@
-using Mimenia.SDK;
 using UnityEngine;
 using Xunit;
 
 public class SteamshipTests : Scene
 {
-    BezierPath MakePath(params float[] _xs)
-    {
-        var path = Make<BezierPath>("Path");
-        path.nodes = System.Array.ConvertAll(_xs, x => Make<Transform>("Node"));
-        for (int i = 0; i < _xs.Length; i++)
-        {
-            path.nodes[i].position = new Vector3(_xs[i], 0, 0);
-        }
-        return path;
-    }
-
     [Fact]
     public void ShipIsPlacedOnLoadAndSentAndCalledBackOnlyWhenAllowed()
     {
-        var ship = Make<Steamship>("Ship", null, false);
-        ship.gameObject.AddComponent<BoxCollider>();
-        ship.myAnimator = ship.gameObject.AddComponent<Animator>();
-        ship.path = MakePath(20, 0);
-        Set(ship, "path2", MakePath(0, 10, 20));
-        Set(ship, "pathLocked", MakePath(0, 10, 20));
-        Set(ship, "pathSpeedUp", MakePath(5, 0));
-        Set(ship, "smokeAnim", new GameObject("Smoke"));
-        Set(ship, "defaultSpeed", 10f);
-        Set(ship, "speedUpSpeed", 50f);
-        ship.gameObject.SetActive(true);
-        Engine.Step(0.05f);
-
-        var player = new Player();
+        var ship = scene.Ship;
+        var quests = scene.Player.Quests;
         int returns = 0;
-        player.Quests.ShipIsRepaired = true;
-        Player.Load(player, false);
+        scene.Start();
         Assert.Equal(new Vector3(20, 0, 0), ship.transform.position);
 
         ship.SendShip();
@@ -63,8 +38,8 @@ public class SteamshipTests : Scene
         Assert.True(ship.available);
         Assert.Equal(1, returns);
 
-        player.Quests.ShipIsRepaired = false;
-        Player.Load(player, false);
+        quests.ShipIsRepaired = false;
+        Mimenia.SDK.Player.Load(scene.Player, false);
         Engine.Run(2.1f);
         Assert.Equal(new Vector3(20, 0, 0), ship.transform.position);
         Assert.False(ship.available);
@@ -72,11 +47,11 @@ public class SteamshipTests : Scene
         Engine.Run(2.1f);
         Assert.False(ship.available);
 
-        player.Quests.ShipIsRepaired = true;
-        player.Quests.currentShipTimer = 60;
-        player.Quests.ShipReturn = () => returns++;
-        Player.Load(player, false);
+        quests.ShipIsRepaired = true;
+        quests.currentShipTimer = 60;
+        quests.ShipReturn = () => returns++;
+        Mimenia.SDK.Player.Load(scene.Player, false);
         Assert.Equal(new Vector3(0, 0, 0), ship.transform.position);
-        Assert.Equal(player.Quests.ShipReturn, ship.onReturnOnce);
+        Assert.Equal(quests.ShipReturn, ship.onReturnOnce);
     }
 }

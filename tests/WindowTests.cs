@@ -7,28 +7,6 @@ using Settings = Mimenia.SDK.GUI.WindowBase.WindowSettings;
 
 public class WindowTests : Scene
 {
-    readonly GUIManager gui;
-    readonly WindowBackground backdrop;
-    readonly WindowWithMob window;
-    readonly GameObject mobPrefab, mobParent;
-
-    public WindowTests()
-    {
-        gui = Make<GUIManager>("GUI");
-        backdrop = Make<WindowBackground>("Backdrop", gui.transform, false);
-        backdrop.gameObject.AddComponent<Image>();
-        backdrop.gameObject.AddComponent<TweenAlpha>();
-        Make<Image>("Hud", gui.transform);
-        window = Make<WindowWithMob>("Window", gui.transform, false);
-        mobParent = new GameObject("MobParent");
-        mobParent.transform.SetParent(window.transform);
-        mobPrefab = new GameObject("Fox", typeof(UnitAppearance), typeof(Billboard), typeof(YardUnit), typeof(BoxCollider), typeof(ClickerObject), typeof(Animator));
-        new GameObject("Tail").transform.SetParent(mobPrefab.transform);
-        mobPrefab.SetActive(false);
-        Set(window, "mobPrefab", mobPrefab);
-        Set(window, "mobParent", mobParent);
-    }
-
     [Fact]
     public void FlagTestsReadTheirOwnBit()
     {
@@ -41,6 +19,8 @@ public class WindowTests : Scene
     [Fact]
     public void BackdropShowsBehindWindowAndClosesAllOnTap()
     {
+        var window = scene.MobWindow;
+        var backdrop = scene.Backdrop;
         var image = backdrop.GetComponent<Image>();
         WindowBase.Open<WindowWithMob>();
         Assert.True(window.gameObject.activeSelf && backdrop.gameObject.activeSelf && image.enabled);
@@ -65,7 +45,7 @@ public class WindowTests : Scene
 
         window.settings = Settings.None;
         WindowBase.Open<WindowWithMob>();
-        var roads = Make<UIRoadEditInterface>("Roads", gui.transform);
+        var roads = DemoScene.Make<UIRoadEditInterface>("Roads", scene.Gui.transform);
         backdrop.OnPointerClick(new PointerEventData { position = new Vector2(3, 4) });
         Assert.True(window.gameObject.activeSelf);
         Assert.Equal(new Vector2(3, 4), Assert.Single(roads.Points));
@@ -74,10 +54,10 @@ public class WindowTests : Scene
     [Fact]
     public void ShowMobMakesOnePreviewOnTheUiLayer()
     {
-        WindowBase.Open<WindowWithMob>();
+        var window = WindowBase.Open<WindowWithMob>();
         window.ShowMob();
         window.ShowMob();
-        var mob = Assert.Single(mobParent.GetComponentsInChildren<UnitAppearance>(true)).gameObject;
+        var mob = Assert.Single(window.GetComponentsInChildren<UnitAppearance>(true)).gameObject;
         Assert.Equal("Fox", mob.name);
         Assert.True(mob.activeSelf);
         Assert.All(mob.GetComponentsInChildren<Transform>(true), t => Assert.Equal(5, t.gameObject.layer));

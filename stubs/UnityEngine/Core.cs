@@ -353,7 +353,7 @@ namespace UnityEngine
                     foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         bool serialized = engineType || f.IsPublic || f.IsDefined(typeof(SerializeField));
-                        if (serialized && !f.IsNotSerialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(clone, f.GetValue(c));
+                        if (serialized && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(clone, f.GetValue(c));
                     }
                 }
                 copy.Attach(clone);
