@@ -29,7 +29,7 @@ public static class Program
         }
         else
         {
-            scene.Pet.GetData<Mimenia.SDK.Entities.ComponentMapObjectData>().Select();
+            ((Mimenia.SDK.Entities.EntityBase)_target).GetData<Mimenia.SDK.Entities.ComponentMapObjectData>().Select();
         }
     }
 

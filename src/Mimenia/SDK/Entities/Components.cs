@@ -26,10 +26,12 @@ namespace Mimenia.SDK.Entities
         public JobSettings Settings = new JobSettings();
         public bool IsRunning { get; private set; }
         readonly List<Item> drop = new List<Item>();
+        MonoBehaviour host;
 
         public void StartJob(Recipe _recipe, MonoBehaviour _host)
         {
             IsRunning = true;
+            host = _host;
             _host.StartCoroutine(Produce(_recipe));
         }
 
@@ -50,10 +52,14 @@ namespace Mimenia.SDK.Entities
         }
 
         /// <summary>
-        /// Gives the whole drop to the current player; _withEffect puffs it out of the view.
+        /// Gives the whole drop to the current player; _withEffect puffs it out of the job's view.
         /// </summary>
         public void ClaimDropAll(bool _withEffect)
         {
+            if (_withEffect && host != null)
+            {
+                ClickerObjectBase.PlayPuff(host.transform.position, "Puff");
+            }
             foreach (var item in drop)
             {
                 Player.Current.Items.Add(item.id, item.Count);
