@@ -294,18 +294,21 @@ namespace UnityEngine
         /// </summary>
         internal static void ActiveChanged(GameObject _root, bool _was)
         {
-            bool now = _root.activeInHierarchy;
-            if (now == _was) return;
-            Walk(_root, g =>
+            if (_root.activeInHierarchy != _was) Propagate(_root, !_was);
+        }
+
+        /// <summary>
+        /// Children that are inactive themselves stay as they were, so they are left out.
+        /// </summary>
+        static void Propagate(GameObject _object, bool _now)
+        {
+            foreach (var b in _object.components.OfType<Behaviour>().ToArray())
             {
-                if (!g.activeInHierarchy && now) return;
-                foreach (var b in g.components.OfType<Behaviour>().ToArray())
-                {
-                    if (now) Wake(b);
-                    else if (b.awoken && b.enabledFlag) Send(b, "OnDisable");
-                    if (!now && b is MonoBehaviour m) m.StopAllCoroutines();
-                }
-            });
+                if (_now) Wake(b);
+                else if (b.awoken && b.enabledFlag) Send(b, "OnDisable");
+                if (!_now && b is MonoBehaviour m) m.StopAllCoroutines();
+            }
+            foreach (var child in _object.transform.children.ToArray().Where(c => c.gameObject.activeFlag)) Propagate(child.gameObject, _now);
         }
 
         internal static void Destroy(Object _object)
