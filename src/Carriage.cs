@@ -89,6 +89,7 @@ public class Carriage : MonoBehaviour, IClickable
         else
         {
             RefreshBubbleView();
+            PlayerItems.ItemsUpdatedEventGlobal += ItemUpdate;
         }
     }
 

@@ -73,6 +73,12 @@ public class Steamship : Vehicle {
         Player.OnLoaded += OnLoad;
     }
 
+    void OnDestroy()
+    {
+        Player.OnLoaded -= OnLoad;
+        Wharf.OnWharfLoad -= PathDone;
+    }
+
     public void SendShip(EventHandler onReturn = null)
     {
         // Only a docked, repaired ship can leave.

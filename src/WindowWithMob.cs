@@ -83,7 +83,7 @@ public class WindowWithMob : WindowBase
         go.transform.SetParent(mobParent.transform);
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
-        go.transform.rotation = new Quaternion(0, 0, 0, 0);
+        go.transform.rotation = Quaternion.identity;
         go.SetActive(true);
         allMobs.Add(go);
 

@@ -46,6 +46,10 @@ public class RailwayTests : Scene
         Engine.Run(1.1f);
         Assert.True(train.available);
         Assert.Equal(("0/3", "0/2"), (Bubble(0).CountText.text, Bubble(1).CountText.text));
+        player.Items.Add(Food, 1);
+        Bubble(0).CountText.text = "stale";
+        player.Items.Add(Food, 1);
+        Assert.Equal("0/3", Bubble(0).CountText.text);
         Assert.False(Bubble(2).gameObject.activeSelf);
 
         EntityRailway.Request completed = null;

@@ -22,6 +22,9 @@ public class WindowTests : Scene
         var window = scene.MobWindow;
         var backdrop = scene.Backdrop;
         var image = backdrop.GetComponent<Image>();
+        scene.Progress.settings = Settings.HideDarkBack;
+        WindowBase.Open<UIProgressInterface>();
+        WindowBase.Open<UITamePets>();
         WindowBase.Open<WindowWithMob>();
         Assert.True(window.gameObject.activeSelf && backdrop.gameObject.activeSelf && image.enabled);
         Assert.Equal(window.transform.GetSiblingIndex() - 1, backdrop.transform.GetSiblingIndex());

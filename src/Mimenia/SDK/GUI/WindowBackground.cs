@@ -80,8 +80,10 @@ namespace Mimenia.SDK.GUI
             // Reparenting comes first, so the sibling index below is read within the window's own
             // parent.
             Instance.transform.SetParent(windowTransform.parent);
-            // One index before the window, so the backdrop draws directly behind it.
-            Instance.transform.SetSiblingIndex(windowTransform.GetSiblingIndex() - 1);
+            // The slot just before the window, so the backdrop draws directly behind it; the
+            // window moves down one when the backdrop leaves a slot ahead of it.
+            var index = windowTransform.GetSiblingIndex();
+            Instance.transform.SetSiblingIndex(Instance.transform.GetSiblingIndex() < index ? index - 1 : index);
         }
 
         /// <summary>
@@ -170,6 +172,7 @@ namespace Mimenia.SDK.GUI
                 {
                     Instance = all[0];
                     Instance.backImage = Instance.gameObject.GetComponent<Image>();
+                    Instance.alphaTweener = Instance.GetComponent<TweenAlpha>();
                 } else
                 {
                     return;
