@@ -6,7 +6,7 @@ namespace Mimenia.SDK.GUI
     /// Tests on the WindowSettings flag mask. Each is true when its bit is set, whatever other bits
     /// are present.
     /// </summary>
-    public static class _WindowssHelper
+    public static class WindowSettingsHelper
     {
         public static bool IsManualCloseOnly(this WindowBase.WindowSettings _settings) { return (_settings & WindowBase.WindowSettings.ManualCloseOnly) > 0; }
         public static bool IsNoCloseallOnOpen(this WindowBase.WindowSettings _settings) { return (_settings & WindowBase.WindowSettings.NoCloseallOnOpen) > 0; }
