@@ -40,7 +40,7 @@ public class Carriage : MonoBehaviour, IClickable
     const string OpenAnimName = "Vagon_open_all";
     const string GoAnimName = "Vagon_on";
     const string StopAnimName = "Vagon_open_baze";
-    const string GotovAnimName = "vagon_gotov";
+    const string ReadyAnimName = "vagon_gotov";
     const string CompleteRequestTag = "spend_resources";
 
     /// <summary>
@@ -134,7 +134,7 @@ public class Carriage : MonoBehaviour, IClickable
         // Copied so the callback works on this request even after TargetRequest changes.
         var _request = TargetRequest;
 
-        Payment.EventHandler pyload = delegate
+        Payment.EventHandler onPaid = delegate
         {
             // Runs only after payment succeeds: marks the request done, tells listeners, shows the
             // closed state and clears the target.
@@ -146,7 +146,7 @@ public class Carriage : MonoBehaviour, IClickable
             Init(_request);
             TargetRequest = null;
         };
-        Payment.Pay(_request.Item, StatisticTag.ShopCollectOrder, pyload, context:train == null ? null : train.gameObject);
+        Payment.Pay(_request.Item, StatisticTag.ShopCollectOrder, onPaid, context:train == null ? null : train.gameObject);
     }
 
     public static Action<Carriage> OnApplyGift;
@@ -161,7 +161,7 @@ public class Carriage : MonoBehaviour, IClickable
         {
             if (this.Train.available)
             {
-                MyAnimator.CrossFade(GotovAnimName, 0);
+                MyAnimator.CrossFade(ReadyAnimName, 0);
                 imageGold.SetActive(true);
             }
         }
