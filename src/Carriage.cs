@@ -73,8 +73,7 @@ public class Carriage : MonoBehaviour, IClickable
     void RefreshBubbleView()
     {
         Clear();
-        var iItem = TargetRequest.Item;
-        bubble.Init(iItem);
+        bubble.Init(TargetRequest.Item);
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class TaskBubble : GUIItem {
     {
         ItemImage.sprite = _myItem.Data.icon;
         
-        var needed = (int)_myItem.Count;
+        var needed = _myItem.Count;
         var has = Player.Current.Items.ItemCount(_myItem.id);
 
         // The request is met when needed is no more than owned, e.g. 3 owned of 3 needed counts as

@@ -279,7 +279,7 @@ public class TentGenerator : MonoBehaviour {
 			shineTrans.localScale = Vector3.one * Mathf.Sin(time) * 4;
 			shineTrans.Rotate(new Vector3(0, 0, Time.deltaTime * random), Space.Self);
 
-			time += Time.deltaTime * 1;
+			time += Time.deltaTime;
 			yield return null;
 		}
 		while (DustEffect.isPlaying) yield return null;
@@ -339,7 +339,7 @@ public class TentGenerator : MonoBehaviour {
 		const float height = 0.15f;
 		_part = MakePart(RibbonMain, Size.x * 0.5f, Size.z * 0.5f);
 		_part.Translate(0f, size.y + height, 0f);
-		_part.Translate(-UnityEngine.Camera.main.transform.forward * RibbonFWD * 1, Space.World);
+		_part.Translate(-UnityEngine.Camera.main.transform.forward * RibbonFWD, Space.World);
 		_part.gameObject.AddComponent<Billboard>();
 		RibbonParts[4] = _part.GetComponent<SpriteRenderer>();
 		

@@ -69,7 +69,7 @@ public class WindowWithMob : WindowBase
         var clickObj = go.GetComponent<ClickerObject>();
         if (clickObj != null)
             clickObj.enabled = false;
-        go.gameObject.layer = 5;
+        go.layer = 5;
         go.name = prefab.name;
         go.transform.SetParent(mobParent.transform);
         // Layer 5 is Unity's built-in UI layer. It is set on every child, inactive ones included.
