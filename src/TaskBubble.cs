@@ -8,7 +8,7 @@ using Mimenia.SDK.Items;
 /// </summary>
 public class TaskBubble : GUIItem {
     /// <summary>
-    /// Channels are in 0–1; the blue here uses int division, 58 / 255f still gives a float.
+    /// Channels are in 0–1; the blue, 58 / 255f, divides as a float although 58 is an int.
     /// </summary>
     public static readonly Color GoodColor = new Color(112f / 255f, 222f / 255f, 58 / 255f);
     public static readonly Color BadColor = new Color(255 / 255f, 42 / 255f, 0);
